@@ -1,0 +1,11 @@
+namespace Boids
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            Game.Init();
+            Game.Play();
+        }
+    }
+}
